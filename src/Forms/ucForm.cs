@@ -144,6 +144,15 @@ namespace Tools.Forms
             }
         }
 
+        /// <summary>
+        /// 显示窗体，并置于最前
+        /// </summary>
+        public new void Show()
+        {
+            base.Show();
+            BringToFront();
+        }
+
         #endregion ------------------------------------------------------
 
         #region methods for designer --------------------------------------------

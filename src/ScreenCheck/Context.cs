@@ -1,0 +1,15 @@
+namespace Tools.ScreenCheck
+{
+    public class Context
+    {
+        /// <summary>
+        /// Status slots of the checks, the indexes of MainForm.WriterTestStatus.
+        /// </summary>
+        public enum DpcItemEnum
+        {
+            DeadPixels = 0,
+            DPC_Touch_BT = 1,
+            DPC_WIFI = 4
+        }
+    }
+}
