@@ -95,6 +95,7 @@ namespace Tools.ScreenCheck
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "LANTestForm";
             this.Text = "LANTestForm";
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.LANTestForm_Closing);
             this.ResumeLayout(false);
 
         }
