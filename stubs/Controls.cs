@@ -2,6 +2,7 @@
 // progress bar that the forms use, drawn plainly with GDI+.
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 namespace DPC.Windows.Forms
@@ -138,6 +139,7 @@ namespace DPC.Windows.Forms
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             if (ProgressBar != null) g.DrawImage(ProgressBar, ClientRectangle);
             float share = Maximum > Minimum ? (current - Minimum) / (Maximum - Minimum) : 0;
             if (ProgressBarSolid != null) g.DrawImage(ProgressBarSolid, new Rectangle(0, 0, (int)(Width * share), Height));

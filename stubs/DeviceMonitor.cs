@@ -54,13 +54,14 @@ namespace XmasCE.Application.Core
         private static void Poll(object state)
         {
             OnUSBDetectNotificatonHandler notify;
+            bool now = IsUsbDiskAttached;
             lock (sync)
             {
-                if (IsUsbDiskAttached == attached) return;
-                attached = !attached;
+                if (now == attached) return;
+                attached = now;
                 notify = handlers;
             }
-            if (notify != null) notify(null, "Hard Disk", attached);
+            if (notify != null) notify(null, "Hard Disk", now);
         }
     }
 }
