@@ -31,7 +31,7 @@ namespace Tools.ScreenCheck.Tests
         }
 
         /// <summary>
-        /// Runs the body on the UI thread, once the forms of the test before are gone.
+        /// Runs the body on the UI thread, then closes every form it left.
         /// </summary>
         public static void Run(Action body)
         {
@@ -43,14 +43,16 @@ namespace Tools.ScreenCheck.Tests
             TaskCompletionSource<bool> done = new TaskCompletionSource<bool>();
             work.Add(() =>
             {
+                Exception error = null;
                 try
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
                     MainForm.TestType = SELFTEST.MASTER;
                     body();
-                    done.SetResult(true);
                 }
-                catch (Exception e) { done.SetException(e); }
+                catch (Exception e) { error = e; }
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                if (error == null) done.SetResult(true);
+                else done.SetException(error);
             });
             return done.Task;
         }
