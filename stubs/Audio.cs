@@ -11,11 +11,9 @@ namespace XmasCE.Media.Audios
 
     public class Wave : IAudio
     {
-        private readonly byte[] data;
-
         public Wave(string path)
         {
-            data = File.ReadAllBytes(path);
+            File.ReadAllBytes(path);
         }
 
         public void PlaySound()
