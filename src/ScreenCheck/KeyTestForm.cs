@@ -88,6 +88,15 @@ namespace Tools.ScreenCheck
             }
         }
 
+        /// <summary>
+        /// No key is a dialog key here: the arrows and Enter reach KeyDown too, instead of moving
+        /// the focus or clicking the focused button.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void btnClose_Click(object sender, EventArgs e)
         {
             _testResult = false;

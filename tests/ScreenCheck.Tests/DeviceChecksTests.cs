@@ -101,12 +101,12 @@ namespace Tools.ScreenCheck.Tests
                     Keys.F2, Keys.F3, Keys.F4, Keys.F5, Keys.F6, Keys.F7, Keys.D0, Keys.D1, Keys.D2, Keys.D3, Keys.D4, Keys.D5,
                     Keys.D6, Keys.D7, Keys.D8, Keys.D9, Keys.Add, Keys.Decimal, Keys.Up, Keys.Left, Keys.Down, Keys.Right, Keys.Escape, Keys.Enter
                 };
-                Ui.Raise(check, "OnKeyDown", new KeyEventArgs(Keys.F12));
+                Ui.Press(check, Keys.F12);
                 Assert.DoesNotContain(tiles, tile => tile.BackColor == Color.Green);
-                foreach (Keys key in keys.Take(23)) Ui.Raise(check, "OnKeyDown", new KeyEventArgs(key));
+                foreach (Keys key in keys.Take(23)) Ui.Press(check, key);
                 Assert.Equal(23, tiles.Count(tile => tile.BackColor == Color.Green));
                 Assert.Equal(0, Ui.Status()[8]);
-                Ui.Raise(check, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Ui.Press(check, Keys.Enter);
                 Assert.Equal(1, Ui.Status()[8]);
 
                 Ui.Tap(check, "btnClose");

@@ -98,6 +98,19 @@ namespace Tools.ScreenCheck.Tests
             control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
+        /// <summary>
+        /// Presses a key the way the message loop delivers it: a key-down message goes to the
+        /// focused control through PreProcessMessage, then to its window procedure unless that
+        /// handled it.
+        /// </summary>
+        public static void Press(Form form, Keys key)
+        {
+            Control focused = form.ActiveControl ?? form;
+            Message message = Message.Create(focused.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
+            if (focused.PreProcessMessage(ref message)) return;
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(focused, new object[] { message });
+        }
+
         public static object Field(object owner, string name)
         {
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
