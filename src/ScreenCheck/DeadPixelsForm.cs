@@ -16,7 +16,7 @@ namespace Tools.ScreenCheck
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         /// <summary>
-        /// Shown in this order, one colour per tap. White comes first because index starts at -1.
+        /// Shown in this order, one colour per tap. White comes first because index starts at 0.
         /// </summary>
         private Color[] colors = new Color[] { Color.White,Color.Red,Color.Green,Color.Black,Color.Blue};
         private Color enableColor;
@@ -112,7 +112,7 @@ namespace Tools.ScreenCheck
             // Pass and fail stay hidden until all five colours have been shown.
             btnFailed.Visible = btnPassed.Visible = false;
             this.BackColor = Color.White;
-            index = -1; //颜色，下标
+            index = 0; //颜色，下标
             this.Click += new EventHandler(DeadPixelsForm_Click);
             ResumeLayout(false);
         }
@@ -126,11 +126,10 @@ namespace Tools.ScreenCheck
         }
         private void DeadPixelsForm_Click(object sender, EventArgs e)
         {
-            // A tap while Blue (index 4) is showing resets index to -1 and shows the buttons. The
-            // following Refresh then paints White again.
-            if (index >= colors.Length - 1)//颜色下标
+            // A tap while Blue (index 4) is showing goes back to White (index 0) and shows the buttons.
+            if (++index > colors.Length - 1)//颜色下标
             {
-                index = -1;            //停下
+                index = 0;            //停下
                 btnPassed.Visible = btnFailed.Visible = true;
                 if (MainForm.TestType == 1)//dpc
                 {
@@ -148,11 +147,6 @@ namespace Tools.ScreenCheck
             Bitmap b = new Bitmap(this.Width, this.Height);
             Graphics gs = Graphics.FromImage(b);
             gs.Clear(this.BackColor);     //设置背景色
-            // The colour advances on every paint, not only on taps, so any extra repaint skips a
-            // colour.
-            index++;
-            if (index > colors.Length - 1)
-                index = 0;
             //顺序渲染背景颜色
             enableColor = colors[index];  //颜色下次覆盖下一个颜色
             // The fixed 480x800 fill matches ClientSize. It must change if the form size does.

@@ -22,10 +22,13 @@ namespace Tools.ScreenCheck.Tests
                 foreach (Color colour in new[] { Color.Red, Color.Green, Color.Black, Color.Blue })
                 {
                     Ui.Raise(check, "OnClick", EventArgs.Empty);
+                    check.Refresh();
                     Assert.Equal(colour, Ui.Field(check, "enableColor"));
                     Assert.False(check.Controls["btnPassed"].Visible);
                 }
                 Ui.Raise(check, "OnClick", EventArgs.Empty);
+                check.Refresh();
+                Assert.Equal(Color.White, Ui.Field(check, "enableColor"));
                 Assert.True(check.Controls["btnPassed"].Visible && check.Controls["btnFailed"].Visible);
 
                 Ui.Tap(check, "btnPassed");
