@@ -137,8 +137,9 @@ namespace Tools.Forms
                 Native.SendMessage(base.Handle, WM.WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
                 if ( performLayout )
                 {
-                    // SendMessage delivers WM_PAINT synchronously, so the repaint runs before this
-                    // returns.
+                    // The whole window is marked for repaint first, and SendMessage delivers
+                    // WM_PAINT synchronously, so the repaint runs before this returns.
+                    base.Invalidate();
                     Native.SendMessage(base.Handle, WM.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
                 }
             }

@@ -127,7 +127,7 @@ namespace Tools.ScreenCheck
             if (isD == "Down")
                 _isMouseDown = true;
             else _isMouseDown = false;
-            // Repeat runs until MouseUp disables the timer.
+            // Repeat runs until MouseUp disables the timer or the bar reaches its bound.
             mousePressTimer.Enabled = true;
         }
         /// <summary>
@@ -146,9 +146,9 @@ namespace Tools.ScreenCheck
         /// <param name="e">The events arguments.</param>
         private void MousePressTimer_Tick(object sender, EventArgs e)
         {
-            // The range test comes before the step, so repeat stops only once the bar already
-            // reads outside 0–100. Inside that range each tick moves it by Delta and clicks.
-            if (progressBar.Value < 0 || progressBar.Value > 100)
+            // The range test comes before the step, so repeat stops once the bar already reads
+            // the bound it is moving towards. Before that each tick moves it by Delta and clicks.
+            if (_isMouseDown ? progressBar.Value <= 0 : progressBar.Value >= 100)
             {
                 Sound.touchSound.PlaySound();
                 mousePressTimer.Enabled = false;
@@ -156,8 +156,8 @@ namespace Tools.ScreenCheck
             else
             {
                 if (_isMouseDown)
-                    progressBar.Value -= Delta;
-                else progressBar.Value += Delta;
+                    progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
+                else progressBar.Value = Math.Min(progressBar.Value + Delta, 100);
 
                 Sound.touchSound.PlaySound();
             }
@@ -174,7 +174,7 @@ namespace Tools.ScreenCheck
             }
             else
             {
-                progressBar.Value -= Delta;
+                progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
 
                 Sound.touchSound.PlaySound();
             }
@@ -188,7 +188,7 @@ namespace Tools.ScreenCheck
             }
             else
             {
-                progressBar.Value += Delta;
+                progressBar.Value = Math.Min(progressBar.Value + Delta, 100);
 
                  Sound.touchSound.PlaySound();
             }

@@ -150,7 +150,8 @@ namespace Tools.ScreenCheck
             //顺序渲染背景颜色
             enableColor = colors[index];  //颜色下次覆盖下一个颜色
             // The fixed 480x800 fill matches ClientSize. It must change if the form size does.
-            gs.FillRectangle(new SolidBrush(enableColor), new Rectangle(0, 0, 480, 800));
+            using (SolidBrush brush = new SolidBrush(enableColor))
+                gs.FillRectangle(brush, new Rectangle(0, 0, 480, 800));
             g.DrawImage(b, 0, 0);
             gs.Dispose();
             b.Dispose();

@@ -172,16 +172,18 @@ namespace Tools.ScreenCheck
                 lines = 0;
                 this.text = string.Empty;
                 using (Graphics g = this.CreateGraphics())
+                using (SolidBrush brush = new SolidBrush(this.BackColor))
                 {
                     // Erases only the text strip, so strokes outside it stay on screen.
-                    g.FillRectangle(new SolidBrush(this.BackColor), 10, 10, this.width, this.Height);
+                    g.FillRectangle(brush, 10, 10, this.width, this.Height);
                 }
             }
             using (Graphics g = this.CreateGraphics())
+            using (SolidBrush brush = new SolidBrush(Color.Green))
             {
                 // The whole list is redrawn each tap. It is painted straight onto the form rather
                 // than in OnPaint, so a repaint of the form loses it.
-                g.DrawString(text, this.Font, new SolidBrush(Color.Green), new RectangleF(10, 10, width, this.Height));
+                g.DrawString(text, this.Font, brush, new RectangleF(10, 10, width, this.Height));
             }
             Sound.touchSound.PlaySound();
         }
@@ -198,8 +200,9 @@ namespace Tools.ScreenCheck
             if (lastPoint != Point.Empty)
             {
                 using (Graphics g = this.CreateGraphics())
+                using (Pen pen = new Pen(Color.Black, 2))
                 {
-                    g.DrawLine(new Pen(Color.Black, 2), lastPoint.X, lastPoint.Y, curPoint.X, curPoint.Y);
+                    g.DrawLine(pen, lastPoint.X, lastPoint.Y, curPoint.X, curPoint.Y);
                 }
             }
             // The very first move after the form is created only skips. Drawing begins on the move
@@ -251,12 +254,14 @@ namespace Tools.ScreenCheck
         private void btnClear_Tapped(object sender, EventArgs e)
         {
             text = string.Empty;
+            lines = 0;
             using (Graphics g = this.CreateGraphics())
+            using (SolidBrush brush = new SolidBrush(this.ForeColor))
             {
                 // Clears strokes and text together. lastPoint is reset below so the next move does
                 // not join the old stroke.
                 g.Clear(this.BackColor);
-                g.DrawString(text, this.Font, new SolidBrush(this.ForeColor), new RectangleF(0, 0, width, this.Height));
+                g.DrawString(text, this.Font, brush, new RectangleF(0, 0, width, this.Height));
             }
             this.lastPoint = Point.Empty;
             Sound.touchSound.PlaySound();

@@ -158,7 +158,7 @@ namespace Tools.ScreenCheck
             // 
             // btnClose
             // 
-            this.btnClose.Location = new System.Drawing.Point(600, 39);
+            this.btnClose.Location = new System.Drawing.Point(380, 39);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(80, 40);
             this.btnClose.TabIndex = 2;
@@ -201,15 +201,15 @@ namespace Tools.ScreenCheck
             this.panel1.Controls.Add(this.lblControl);
             this.panel1.Controls.Add(this.lblStandby);
             this.panel1.Controls.Add(this.lblVent);
-            this.panel1.Location = new System.Drawing.Point(89, 123);
+            this.panel1.Location = new System.Drawing.Point(0, 123);
             this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(591, 296);
+            this.panel1.Size = new System.Drawing.Size(480, 296);
             // 
             // lblEnter
             // 
             this.lblEnter.BackColor = System.Drawing.Color.White;
             this.lblEnter.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblEnter.Location = new System.Drawing.Point(474, 250);
+            this.lblEnter.Location = new System.Drawing.Point(414, 250);
             this.lblEnter.Name = "lblEnter";
             this.lblEnter.Size = new System.Drawing.Size(60, 25);
             this.lblEnter.Text = "Enter";
@@ -219,7 +219,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblEsc.BackColor = System.Drawing.Color.White;
             this.lblEsc.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblEsc.Location = new System.Drawing.Point(354, 250);
+            this.lblEsc.Location = new System.Drawing.Point(294, 250);
             this.lblEsc.Name = "lblEsc";
             this.lblEsc.Size = new System.Drawing.Size(60, 25);
             this.lblEsc.Text = "Esc";
@@ -229,7 +229,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblDown.BackColor = System.Drawing.Color.White;
             this.lblDown.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblDown.Location = new System.Drawing.Point(415, 200);
+            this.lblDown.Location = new System.Drawing.Point(355, 200);
             this.lblDown.Name = "lblDown";
             this.lblDown.Size = new System.Drawing.Size(60, 25);
             this.lblDown.Text = "↓";
@@ -239,7 +239,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblRight.BackColor = System.Drawing.Color.White;
             this.lblRight.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblRight.Location = new System.Drawing.Point(474, 150);
+            this.lblRight.Location = new System.Drawing.Point(414, 150);
             this.lblRight.Name = "lblRight";
             this.lblRight.Size = new System.Drawing.Size(60, 25);
             this.lblRight.Text = "→";
@@ -249,7 +249,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblLeft.BackColor = System.Drawing.Color.White;
             this.lblLeft.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblLeft.Location = new System.Drawing.Point(354, 150);
+            this.lblLeft.Location = new System.Drawing.Point(294, 150);
             this.lblLeft.Name = "lblLeft";
             this.lblLeft.Size = new System.Drawing.Size(60, 25);
             this.lblLeft.Text = "←";
@@ -259,7 +259,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblUp.BackColor = System.Drawing.Color.White;
             this.lblUp.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblUp.Location = new System.Drawing.Point(415, 100);
+            this.lblUp.Location = new System.Drawing.Point(355, 100);
             this.lblUp.Name = "lblUp";
             this.lblUp.Size = new System.Drawing.Size(60, 25);
             this.lblUp.Text = "↑";
@@ -389,7 +389,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblHome.BackColor = System.Drawing.Color.White;
             this.lblHome.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblHome.Location = new System.Drawing.Point(515, 30);
+            this.lblHome.Location = new System.Drawing.Point(390, 30);
             this.lblHome.Name = "lblHome";
             this.lblHome.Size = new System.Drawing.Size(60, 25);
             this.lblHome.Text = "Home";
@@ -399,7 +399,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblSetup.BackColor = System.Drawing.Color.White;
             this.lblSetup.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblSetup.Location = new System.Drawing.Point(415, 30);
+            this.lblSetup.Location = new System.Drawing.Point(315, 30);
             this.lblSetup.Name = "lblSetup";
             this.lblSetup.Size = new System.Drawing.Size(60, 25);
             this.lblSetup.Text = "Setup";
@@ -409,7 +409,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblSave.BackColor = System.Drawing.Color.White;
             this.lblSave.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblSave.Location = new System.Drawing.Point(315, 30);
+            this.lblSave.Location = new System.Drawing.Point(240, 30);
             this.lblSave.Name = "lblSave";
             this.lblSave.Size = new System.Drawing.Size(60, 25);
             this.lblSave.Text = "Save";
@@ -419,7 +419,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblControl.BackColor = System.Drawing.Color.White;
             this.lblControl.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblControl.Location = new System.Drawing.Point(215, 30);
+            this.lblControl.Location = new System.Drawing.Point(165, 30);
             this.lblControl.Name = "lblControl";
             this.lblControl.Size = new System.Drawing.Size(60, 25);
             this.lblControl.Text = "Control";
@@ -429,7 +429,7 @@ namespace Tools.ScreenCheck
             // 
             this.lblStandby.BackColor = System.Drawing.Color.White;
             this.lblStandby.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular);
-            this.lblStandby.Location = new System.Drawing.Point(115, 30);
+            this.lblStandby.Location = new System.Drawing.Point(90, 30);
             this.lblStandby.Name = "lblStandby";
             this.lblStandby.Size = new System.Drawing.Size(60, 25);
             this.lblStandby.Text = "Measure";

@@ -54,7 +54,7 @@ namespace Tools.ScreenCheck
             // 
             this.btnPing.Alignment = DPC.Windows.Forms.Alignment.FormatFlagsNoClip;
             this.btnPing.Font = new System.Drawing.Font("SimSun", 9F, System.Drawing.FontStyle.Regular);
-            this.btnPing.Location = new System.Drawing.Point(600, 360);
+            this.btnPing.Location = new System.Drawing.Point(190, 360);
             this.btnPing.Name = "btnPing";
             this.btnPing.Size = new System.Drawing.Size(100, 80);
             this.btnPing.TabIndex = 0;
@@ -130,8 +130,8 @@ namespace Tools.ScreenCheck
             InitializeComponent();
             try
             {
-                // The same adapter name is given to the media-state monitor below, so both must
-                // change together.
+                // The same adapter name is given to the media-state monitor and the address
+                // queries below, so all must change together.
                 adapter = new EthernetClass("CPSW3G1");
             }
             catch
@@ -140,7 +140,7 @@ namespace Tools.ScreenCheck
                 _testResult = false;
             }
 
-            if (!adapter.DhcpEnabled)
+            if (adapter != null && !adapter.DhcpEnabled)
                 adapter.SetDHCPEnabled(true);
             
             btnPing.Tapped += new EventHandler(btnPing_Tapped );
@@ -149,7 +149,7 @@ namespace Tools.ScreenCheck
             EthernetClass.OnIPAddressChanged += new OnIPAddressChangedEventHandler(EthernetClass_OnIPAddressChanged);
             LanMonitor = new NICMediaStateMonitor("CPSW3G1");
             // Only the first entry of each address list is shown.
-            IP_ADAPTER_INFO info = Native.GetAdapterInfo(adapter.AdapterName);
+            IP_ADAPTER_INFO info = Native.GetAdapterInfo("CPSW3G1");
             this.SuspendLayout();
             this.lblGateway.Font = this.lblIP.Font = new System.Drawing.Font("Arial", 18, System.Drawing.FontStyle.Bold);
             this.btnPing.Font = new System.Drawing.Font("Arial", 24, System.Drawing.FontStyle.Bold);
@@ -165,7 +165,7 @@ namespace Tools.ScreenCheck
         {
             // The adapter query runs on the notifying thread. Only the label updates are
             // marshalled to the UI thread.
-            IP_ADAPTER_INFO info = Native.GetAdapterInfo(adapter.AdapterName);
+            IP_ADAPTER_INFO info = Native.GetAdapterInfo("CPSW3G1");
             UIHelper.UIThreadSafe(this, () =>
             {
                 this.lblIP.Text = "IP:" + info.IpAddressList.IpAddress.Address;

@@ -92,9 +92,9 @@ namespace Tools.ScreenCheck
 
         private void MousePressTimer_Tick(object sender, EventArgs e)
         {
-            // The timer stops itself only once Value is outside 0 to 100; within that range it
-            // keeps stepping while the button is held.
-            if (progressBar.Value < 0 || progressBar.Value > 100)
+            // The timer stops itself once Value has reached the bound it is stepping towards;
+            // before that it keeps stepping while the button is held.
+            if (_isMouseDown ? progressBar.Value <= 0 : progressBar.Value >= 100)
             {
                 Sound.touchSound.PlaySound();
                 mousePressTimer.Enabled = false;
@@ -102,9 +102,9 @@ namespace Tools.ScreenCheck
             else
             {
                 if (_isMouseDown)
-                    progressBar.Value -= Delta;
+                    progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
                 else
-                    progressBar.Value += Delta;
+                    progressBar.Value = Math.Min(progressBar.Value + Delta, 100);
                 Sound.touchSound.PlaySound();
             }
         }
@@ -267,12 +267,12 @@ namespace Tools.ScreenCheck
 
         private void btnUp_Tapped(object sender, EventArgs e)
         {
-            // Taps stop at the bounds before stepping, unlike the held-button timer.
+            // Taps stop at the bounds before stepping, like the held-button timer.
             if (progressBar.Value >= 100)
             {
                 return;
             }
-            progressBar.Value += Delta;
+            progressBar.Value = Math.Min(progressBar.Value + Delta, 100);
         }
 
         private void btnDown_Tapped(object sender, EventArgs e)
@@ -281,7 +281,7 @@ namespace Tools.ScreenCheck
             {
                 return;
             }
-            progressBar.Value -= Delta;
+            progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
         }
         private void progressBar_ProgressBarValueChanged(float value)
         {

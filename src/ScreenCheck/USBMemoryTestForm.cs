@@ -196,7 +196,8 @@ namespace Tools.ScreenCheck
         {
             String filePath = @"Hard Disk\TUSB.txt";
            
-            FileStream fileStream;
+            FileStream fileStream = null;
+            FileStream aFile = null;
             // Truncate drops the old contents. The read-back compares the whole file, so leftover
             // bytes beyond the new ones would make it fail.
             FileMode fileModeOptions = FileMode.Truncate;
@@ -204,21 +205,21 @@ namespace Tools.ScreenCheck
             {
                 this._testResult = false;
             }
-            if (!File.Exists(filePath))
-            {
-                //文件不存在，则创建该文件  
-                string directoryName = Path.GetDirectoryName(filePath);
-                if (directoryName.Length > 0) Directory.CreateDirectory(directoryName);
-                fileStream = new FileStream(filePath, FileMode.Create);
-            }
-            else
-            {
-                //文件存在，则清除内容  
-                fileStream = new FileStream(filePath, fileModeOptions);
-            }
-
             try
             {
+                if (!File.Exists(filePath))
+                {
+                    //文件不存在，则创建该文件  
+                    string directoryName = Path.GetDirectoryName(filePath);
+                    if (directoryName.Length > 0) Directory.CreateDirectory(directoryName);
+                    fileStream = new FileStream(filePath, FileMode.Create);
+                }
+                else
+                {
+                    //文件存在，则清除内容  
+                    fileStream = new FileStream(filePath, fileModeOptions);
+                }
+
                 // Write       
                 string WStr = "USBTEST";
                 byte[] writedata = Encoding.ASCII.GetBytes(WStr);
@@ -228,7 +229,7 @@ namespace Tools.ScreenCheck
                 // opened again.
                 fileStream.Close();
 
-                FileStream aFile = new FileStream(filePath, FileMode.Open);
+                aFile = new FileStream(filePath, FileMode.Open);
                 // The buffer takes the full file length, so the file must hold exactly the seven
                 // marker bytes to pass.
                 byte[] filecontents = new byte[aFile.Length];
@@ -249,10 +250,12 @@ namespace Tools.ScreenCheck
             }
             finally
             {
-                // Runs on success and failure alike: stop polling, drop the USB subscription,
-                // report, close, and show the main form. A new delegate instance unsubscribes
-                // because delegates compare by target and method.
+                // Runs on success and failure alike: stop polling, close the files, drop the USB
+                // subscription, report, close, and show the main form. A new delegate instance
+                // unsubscribes because delegates compare by target and method.
                 timer.Enabled = false;
+                if (fileStream != null) fileStream.Close();
+                if (aFile != null) aFile.Close();
 
                 DeviceMonitor.OnUSBDetectNotificaton -= new OnUSBDetectNotificatonHandler(DeviceMonitor_OnUSBDetectNotificaton);
                 MainForm.Entity.WriterTestStatus(SELFTEST.USBMEMORY, _testResult);

@@ -64,6 +64,7 @@ namespace Tools.ScreenCheck
             this.btnSucceed.TextHeight = 50;
             this.btnSucceed.TextMarin = 0;
             this.btnSucceed.TransParent = false;
+            this.btnSucceed.Tapped += new System.EventHandler(this.btnPassed_Click);
             // 
             // WiFiTestForm
             // 
@@ -136,10 +137,10 @@ namespace Tools.ScreenCheck
             catch 
             {
                 _testResult = false;
-                return;
+                mac = string.Empty;
             }
             this.lblMacInfo.Text = "MacInfo：" + mac;
-            if (!string.IsNullOrEmpty(this.lblMacInfo.Text))
+            if (DPC.Core.Settings.DPCHost.WLANEnable && !string.IsNullOrEmpty(mac))
                 MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_WIFI, true);
             else
                 MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_WIFI, false);

@@ -29,6 +29,13 @@ namespace Tools.ScreenCheck.Tests
                 MainForm.Entity.Show();
                 WiFiTestForm check = WiFiTestForm.Entity;
                 check.Show();
+                // With WLAN off in the host's settings the check fails, whatever the radio reads.
+                Assert.True(Ui.Pump(() => Ui.Status()[4] == 2));
+
+                check.Dispose();
+                Ui.Setting("WLANEnable", "true");
+                check = WiFiTestForm.Entity;
+                check.Show();
                 Assert.True(Ui.Pump(() => Ui.Status()[4] == 1));
                 string mac = string.Join(".", Adapter().GetPhysicalAddress().GetAddressBytes().Select(b => Convert.ToString(b, 16)));
                 Assert.Equal("MacInfo：" + mac, Ui.Label(check, "lblMacInfo"));
@@ -46,6 +53,7 @@ namespace Tools.ScreenCheck.Tests
                 IPInterfaceProperties properties = Adapter().GetIPProperties();
                 Assert.Equal("IP:" + properties.UnicastAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Address, Ui.Label(check, "lblIP"));
                 Assert.Equal("Gateway:" + properties.GatewayAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Address, Ui.Label(check, "lblGateway"));
+                Ui.OnScreen(check, check.Controls["btnPing"]);
                 Ui.Tap(check, "btnPing");
                 Assert.Equal(1, Ui.Status()[5]);
 
@@ -65,6 +73,17 @@ namespace Tools.ScreenCheck.Tests
                 Ui.Run(() =>
                 {
                     MainForm.Entity.Show();
+                    // A file on the disk that another program holds open fails the check.
+                    Directory.CreateDirectory("/Hard Disk");
+                    File.WriteAllText("/Hard Disk/TUSB.txt", "");
+                    using (new FileStream("/Hard Disk/TUSB.txt", FileMode.Open, FileAccess.Read, FileShare.None))
+                    {
+                        USBMemoryTestForm.Entity.Show();
+                        Assert.True(Ui.Pump(() => Ui.Status()[7] == 2));
+                    }
+                    USBMemoryTestForm.Entity.Dispose();
+                    Directory.Delete("/Hard Disk", true);
+
                     USBMemoryTestForm check = USBMemoryTestForm.Entity;
                     check.Show();
                     Assert.Equal("USBRemoved", Ui.Label(check, "lblMSG"));
@@ -96,6 +115,7 @@ namespace Tools.ScreenCheck.Tests
                 KeyTestForm check = KeyTestForm.Entity;
                 check.Show();
                 Control[] tiles = check.Controls["panel1"].Controls.Cast<Control>().ToArray();
+                foreach (Control control in tiles.Append(check.Controls["btnClose"])) Ui.OnScreen(check, control);
                 Keys[] keys =
                 {
                     Keys.F2, Keys.F3, Keys.F4, Keys.F5, Keys.F6, Keys.F7, Keys.D0, Keys.D1, Keys.D2, Keys.D3, Keys.D4, Keys.D5,

@@ -51,8 +51,8 @@ namespace Tools.ScreenCheck.Tests
                 Assert.Equal("Coordinate:(12,34)\r\n", Ui.Field(check, "text"));
                 Ui.Tap(check, "btnClear");
                 Assert.Equal("", Ui.Field(check, "text"));
-                // The 20th tap since the last wipe empties the list, its own line included.
-                for (int tap = 2; tap <= 20; tap++)
+                // The 20th tap since the last wipe or Clear empties the list, its own line included.
+                for (int tap = 1; tap <= 20; tap++)
                     Ui.Raise(check, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tap, tap, 0));
                 Assert.Equal("", Ui.Field(check, "text"));
 
@@ -74,6 +74,8 @@ namespace Tools.ScreenCheck.Tests
                 Assert.True(check.Visible);
                 for (int tap = 0; tap < 11; tap++) Ui.Tap(check, "btnUp");
                 Assert.Equal(100u, Platform.Multimedia.GetWaveOutVolumePercent());
+                Ui.Raise(check.Controls["btnUp"], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                Assert.True(Ui.Pump(() => !((Timer)Ui.Field(check, "mousePressTimer")).Enabled));
                 Ui.Tap(check, "btnDown");
                 Assert.Equal(90u, Platform.Multimedia.GetWaveOutVolumePercent());
 
@@ -95,6 +97,8 @@ namespace Tools.ScreenCheck.Tests
                 Assert.True(check.Visible);
                 for (int tap = 0; tap < 11; tap++) Ui.Tap(check, "btnDown");
                 Assert.Equal(0u, Platform.BackLight.GetBackLightPercent());
+                Ui.Raise(check.Controls["btnDown"], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                Assert.True(Ui.Pump(() => !((Timer)Ui.Field(check, "mousePressTimer")).Enabled));
                 Ui.Tap(check, "btnUp");
                 Assert.Equal(10u, Platform.BackLight.GetBackLightPercent());
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -109,6 +110,25 @@ namespace Tools.ScreenCheck.Tests
             Message message = Message.Create(focused.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
             if (focused.PreProcessMessage(ref message)) return;
             typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(focused, new object[] { message });
+        }
+
+        /// <summary>
+        /// Sets one of the host's settings in the appSettings that Mono has loaded for this process.
+        /// </summary>
+        public static void Setting(string key, string value)
+        {
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Configuration config = (Configuration)system.GetType().GetField("cfg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
+            config.AppSettings.Settings.Add(key, value);
+        }
+
+        /// <summary>
+        /// Asserts that the control lies wholly inside the form's client area, where it can be seen
+        /// and tapped.
+        /// </summary>
+        public static void OnScreen(Form form, Control control)
+        {
+            Assert.True(form.ClientRectangle.Contains(form.RectangleToClient(control.RectangleToScreen(control.ClientRectangle))), control.Name);
         }
 
         public static object Field(object owner, string name)
