@@ -204,14 +204,14 @@ namespace Tools.ScreenCheck
         private void btnFailed_Tapped(object sender, EventArgs e)
         {
             // The result is reported before the form closes, then the main form is shown again.
-            MainForm.Entity.WriterTestStatus(SELFTEST.SOUND, false);
+            MainForm.Entity.WriteTestStatus(SELFTEST.SOUND, false);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }
 
         private void btnPassed_Tapped(object sender, EventArgs e)
         {
-            MainForm.Entity.WriterTestStatus(SELFTEST.SOUND, true);
+            MainForm.Entity.WriteTestStatus(SELFTEST.SOUND, true);
 
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();

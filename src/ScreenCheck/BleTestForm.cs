@@ -30,7 +30,7 @@ namespace Tools.ScreenCheck
         {
             // This class only ever assigns false to _testResult. Any pass must come through the
             // public field before this tap.
-            MainForm.Entity.WriterTestStatus(6, _testResult);
+            MainForm.Entity.WriteTestStatus(6, _testResult);
             base.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

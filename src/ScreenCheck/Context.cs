@@ -3,7 +3,7 @@ namespace Tools.ScreenCheck
     public class Context
     {
         /// <summary>
-        /// Status slots of the checks, the indexes of MainForm.WriterTestStatus.
+        /// Status slots of the checks, the indexes of MainForm.WriteTestStatus.
         /// </summary>
         public enum DpcItemEnum
         {

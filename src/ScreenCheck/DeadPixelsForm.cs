@@ -159,7 +159,7 @@ namespace Tools.ScreenCheck
         private void btnFailed_Tapped(object sender, EventArgs e)
         {
             //测试失败
-            MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DeadPixels, false);
+            MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DeadPixels, false);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }
@@ -167,7 +167,7 @@ namespace Tools.ScreenCheck
         private void btnPassed_Tapped(object sender, EventArgs e)
         {
             //测试成功
-            MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DeadPixels, true);
+            MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DeadPixels, true);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
             if (MainForm.TestType == 1)//DPC

@@ -228,7 +228,7 @@ namespace Tools.ScreenCheck
         /// <param name="e"></param>
         private void btnPassed_Tapped(object sender, EventArgs e)
         {
-            MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_Touch_BT, true);
+            MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DPC_Touch_BT, true);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
             // In test type 1, passing also sends CLOSE_TEST after the main form is shown.
@@ -242,7 +242,7 @@ namespace Tools.ScreenCheck
         /// <param name="e"></param>
         private void btnFailed_Tapped(object sender, EventArgs e)
         {
-            MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_Touch_BT, false);
+            MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DPC_Touch_BT, false);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

@@ -82,7 +82,7 @@ namespace Tools.ScreenCheck
             {
                 _testResult = true;
                 // Index 8 is the key-test slot. btnClose_Click writes to the same index.
-                MainForm.Entity.WriterTestStatus(8, _testResult);
+                MainForm.Entity.WriteTestStatus(8, _testResult);
                 base.DialogResult = DialogResult.OK;
                 MainForm.Entity.Show();
             }
@@ -100,7 +100,7 @@ namespace Tools.ScreenCheck
         private void btnClose_Click(object sender, EventArgs e)
         {
             _testResult = false;
-            MainForm.Entity.WriterTestStatus(8, _testResult);
+            MainForm.Entity.WriteTestStatus(8, _testResult);
             base.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

@@ -191,7 +191,7 @@ namespace Tools.ScreenCheck
         {
             Ping();
             // Reports and closes on the first tap, whatever the outcome.
-            MainForm.Entity.WriterTestStatus(SELFTEST.LAN, _testResult);
+            MainForm.Entity.WriteTestStatus(SELFTEST.LAN, _testResult);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

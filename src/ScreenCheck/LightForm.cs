@@ -253,14 +253,14 @@ namespace Tools.ScreenCheck
         {
             // Slot 3 is the brightness entry in MainForm's status array. Both outcomes record a
             // result and return to the main form.
-            MainForm.Entity.WriterTestStatus(3, true);//写状态到文件
+            MainForm.Entity.WriteTestStatus(3, true);//写状态到文件
             DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }
 
         private void btnFailed_Tapped(object sender, EventArgs e)
         {
-            MainForm.Entity.WriterTestStatus(3, false);//写状态到文件
+            MainForm.Entity.WriteTestStatus(3, false);//写状态到文件
             DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

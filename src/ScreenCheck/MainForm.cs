@@ -30,13 +30,13 @@ namespace Tools.ScreenCheck
 
         
         /// <summary>
-        /// One slot per check, in the index order WriterTestStatus uses. The whole array is written
+        /// One slot per check, in the index order WriteTestStatus uses. The whole array is written
         /// on every update.
         /// </summary>
         private byte[] _testStatus = new byte[9];//0表示没测试，1表示测试通过,2表示测试未通过
         public static int TestType = 0;
 
-        public void WriterTestStatus(int index, bool testPassed)
+        public void WriteTestStatus(int index, bool testPassed)
         {
             // An out-of-range index changes nothing and writes nothing.
             if (index < 0 || index > (_testStatus.Length - 1)) return;

@@ -2,7 +2,7 @@ namespace Tools.ScreenCheck
 {
     /// <summary>
     /// Test types, and the status slots of the checks that write by name. The slots are the
-    /// indexes of MainForm.WriterTestStatus.
+    /// indexes of MainForm.WriteTestStatus.
     /// </summary>
     public static class SELFTEST
     {

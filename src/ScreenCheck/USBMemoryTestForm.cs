@@ -258,7 +258,7 @@ namespace Tools.ScreenCheck
                 if (aFile != null) aFile.Close();
 
                 DeviceMonitor.OnUSBDetectNotificaton -= new OnUSBDetectNotificatonHandler(DeviceMonitor_OnUSBDetectNotificaton);
-                MainForm.Entity.WriterTestStatus(SELFTEST.USBMEMORY, _testResult);
+                MainForm.Entity.WriteTestStatus(SELFTEST.USBMEMORY, _testResult);
                 this.DialogResult = DialogResult.OK;
                 MainForm.Entity.Show();
             }
@@ -271,7 +271,7 @@ namespace Tools.ScreenCheck
         {
             timer.Enabled = false;
             DeviceMonitor.OnUSBDetectNotificaton -= new OnUSBDetectNotificatonHandler(DeviceMonitor_OnUSBDetectNotificaton);
-            MainForm.Entity.WriterTestStatus(SELFTEST.USBMEMORY, _testResult);
+            MainForm.Entity.WriteTestStatus(SELFTEST.USBMEMORY, _testResult);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

@@ -141,9 +141,9 @@ namespace Tools.ScreenCheck
             }
             this.lblMacInfo.Text = "MacInfo：" + mac;
             if (DPC.Core.Settings.DPCHost.WLANEnable && !string.IsNullOrEmpty(mac))
-                MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_WIFI, true);
+                MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DPC_WIFI, true);
             else
-                MainForm.Entity.WriterTestStatus((int)Context.DpcItemEnum.DPC_WIFI, false);
+                MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DPC_WIFI, false);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
         }

@@ -126,19 +126,19 @@ namespace Tools.ScreenCheck.Tests
         }
 
         [Fact]
-        public void WriterTestStatusRelabelsAndWritesOnlySlotsZeroToEight()
+        public void WriteTestStatusRelabelsAndWritesOnlySlotsZeroToEight()
         {
             Ui.Run(() =>
             {
                 MainForm menu = MainForm.Entity;
                 Assert.Equal(new byte[9], Ui.Status());
-                menu.WriterTestStatus(3, false);
+                menu.WriteTestStatus(3, false);
                 Assert.Equal("Light(Fail)", Ui.Label(menu, "btnLight"));
-                menu.WriterTestStatus(8, true);
+                menu.WriteTestStatus(8, true);
                 Assert.Equal(new byte[] { 0, 0, 0, 2, 0, 0, 0, 0, 1 }, Ui.Status());
 
-                menu.WriterTestStatus(9, true);
-                menu.WriterTestStatus(-1, true);
+                menu.WriteTestStatus(9, true);
+                menu.WriteTestStatus(-1, true);
                 Assert.Equal(new byte[] { 0, 0, 0, 2, 0, 0, 0, 0, 1 }, Ui.Status());
             });
         }
