@@ -116,9 +116,9 @@ namespace Tools.Forms
                 case WM.DESTROY:
                     // Copy the old procedure first, because Unsubclass sets prevWndProc to zero
                     // before DESTROY is forwarded.
-                    IntPtr tempPrevWndPro = prevWndProc;
+                    IntPtr oldWndProc = prevWndProc;
                     Unsubclass();
-                    return Native.CallWindowProc(tempPrevWndPro, hWnd, msg, wParam, lParam);
+                    return Native.CallWindowProc(oldWndProc, hWnd, msg, wParam, lParam);
                 case (WM)(WM.USER + 2):
                     OnReLayout(wParam, lParam.ToInt32());
                     return IntPtr.Zero;

@@ -74,7 +74,7 @@ namespace Tools.ScreenCheck
         /// True when the pressed button is tagged "Down", so repeat ticks decrease the volume.
         /// False means increase.
         /// </summary>
-        private bool _isMouseDown = false;
+        private bool _isDecreasing = false;
 
         public Boolean _testResult = false;
 
@@ -123,10 +123,10 @@ namespace Tools.ScreenCheck
         /// <param name="e">The events arguments.</param>
         private void btn_MouseDown(object sender, MouseEventArgs e)
         {
-            string isD = ((ucButton)sender).Tag.ToString();
-            if (isD == "Down")
-                _isMouseDown = true;
-            else _isMouseDown = false;
+            string tag = ((ucButton)sender).Tag.ToString();
+            if (tag == "Down")
+                _isDecreasing = true;
+            else _isDecreasing = false;
             // Repeat runs until MouseUp disables the timer or the bar reaches its bound.
             mousePressTimer.Enabled = true;
         }
@@ -148,14 +148,14 @@ namespace Tools.ScreenCheck
         {
             // The range test comes before the step, so repeat stops once the bar already reads
             // the bound it is moving towards. Before that each tick moves it by Delta and clicks.
-            if (_isMouseDown ? progressBar.Value <= 0 : progressBar.Value >= 100)
+            if (_isDecreasing ? progressBar.Value <= 0 : progressBar.Value >= 100)
             {
                 Sound.touchSound.PlaySound();
                 mousePressTimer.Enabled = false;
             }
             else
             {
-                if (_isMouseDown)
+                if (_isDecreasing)
                     progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
                 else progressBar.Value = Math.Min(progressBar.Value + Delta, 100);
 

@@ -65,20 +65,20 @@ namespace Tools.ScreenCheck
                 }
             }
 
-            // finish is set when any tile is still White. The pass is recorded only when no tile
-            // is White.
-            bool finish = false;
+            // unfinished is set when any tile is still White. The pass is recorded only when no
+            // tile is White.
+            bool unfinished = false;
             foreach (var item in this.panel1.Controls)
             {
                 Label lbl = (Label)item;
                 if (lbl.BackColor == Color.White)
                 {
-                    finish = true;
+                    unfinished = true;
                     break;
                 }
             }
 
-            if (!finish)
+            if (!unfinished)
             {
                 _testResult = true;
                 // Index 8 is the key-test slot. btnClose_Click writes to the same index.

@@ -35,7 +35,7 @@ namespace Tools.ScreenCheck
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Timer mousePressTimer = null;
         public bool _testResult = false;
-        private bool _isMouseDown = false;
+        private bool _isDecreasing = false;
         /// <summary>
         /// Step per tap or timer tick, in percent. For example, 50 plus three ticks up gives 80.
         /// </summary>
@@ -74,12 +74,12 @@ namespace Tools.ScreenCheck
         private void btn_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             string tag = ((ucButton)sender).Tag.ToString();
-            // Only the "Down" tag sets _isMouseDown, and that makes every tick subtract instead of
+            // Only the "Down" tag sets _isDecreasing, and that makes every tick subtract instead of
             // add.
             if (tag == "Down")
-                _isMouseDown = true;
+                _isDecreasing = true;
             else
-                _isMouseDown = false;
+                _isDecreasing = false;
             mousePressTimer.Enabled = true;
         }
         /// <summary>
@@ -94,14 +94,14 @@ namespace Tools.ScreenCheck
         {
             // The timer stops itself once Value has reached the bound it is stepping towards;
             // before that it keeps stepping while the button is held.
-            if (_isMouseDown ? progressBar.Value <= 0 : progressBar.Value >= 100)
+            if (_isDecreasing ? progressBar.Value <= 0 : progressBar.Value >= 100)
             {
                 Sound.touchSound.PlaySound();
                 mousePressTimer.Enabled = false;
             }
             else
             {
-                if (_isMouseDown)
+                if (_isDecreasing)
                     progressBar.Value = Math.Max(progressBar.Value - Delta, 0);
                 else
                     progressBar.Value = Math.Min(progressBar.Value + Delta, 100);

@@ -79,12 +79,12 @@ namespace Tools.ScreenCheck
         private void ShowEntityForm(ucForm form)
         {
             if (KeyTestForm.Entity != null ) KeyTestForm.Entity.Hide() ;
-            if (Preform != null ) Preform.Hide();
-            // Preform remembers the last form shown so that the next one can hide it.
-            Preform = form;
+            if (prevForm != null ) prevForm.Hide();
+            // prevForm remembers the last form shown so that the next one can hide it.
+            prevForm = form;
             form.Show();
         }
-        private ucForm Preform = null;
+        private ucForm prevForm = null;
         public MainForm()
         {
             //
@@ -147,7 +147,7 @@ namespace Tools.ScreenCheck
             ShowEntityForm(BleTestForm.Entity);
         }
 
-        private void btnUSBMenory_Tapped(object sender, EventArgs e)
+        private void btnUSBMemory_Tapped(object sender, EventArgs e)
         {
             ShowEntityForm(USBMemoryTestForm.Entity);
         }
@@ -156,7 +156,7 @@ namespace Tools.ScreenCheck
         {
             // The key form is disposed before Entity is read again to show it.
             if (KeyTestForm.Entity != null) KeyTestForm.Entity.Dispose();
-            if (Preform != null) { Preform.Hide(); }
+            if (prevForm != null) { prevForm.Hide(); }
             KeyTestForm.Entity.Show();
         }
 
@@ -177,7 +177,7 @@ namespace Tools.ScreenCheck
                 if (!string.IsNullOrEmpty(data) && "MainForm".Equals(data))
                 {
                     if (KeyTestForm.Entity != null) KeyTestForm.Entity.Hide();
-                    if (Preform != null) { Preform.Hide(); }
+                    if (prevForm != null) { prevForm.Hide(); }
                     this.Show();
                 }
                 else if (!string.IsNullOrEmpty(data) && "DEAD_PIXEL_TEST".Equals(data))
@@ -226,20 +226,20 @@ namespace Tools.ScreenCheck
             if (hWnd != IntPtr.Zero)
             {
                 // Encoded with Encoding.Default, the same code page the receiver decodes with.
-                byte[] askData = Encoding.Default.GetBytes(data);
-                int length = askData.Length;
-                IntPtr ptrFoo = Marshal.AllocHGlobal(length);
-                Marshal.Copy(askData, 0, ptrFoo, length);
+                byte[] bytes = Encoding.Default.GetBytes(data);
+                int length = bytes.Length;
+                IntPtr ptrData = Marshal.AllocHGlobal(length);
+                Marshal.Copy(bytes, 0, ptrData, length);
 
                 COPYDATASTRUCT cds = new COPYDATASTRUCT();
                 // A zero dwData means the base handler would pass false to Exit.
                 cds.dwData = 0;
                 cds.cbData = length;
-                cds.lpData = ptrFoo;
+                cds.lpData = ptrData;
                 // SendMessage returns only after the receiver has handled WM_COPYDATA, so the
                 // buffer can be freed right after.
                 Native.SendMessage(hWnd, WM.COPYDATA, IntPtr.Zero, ref cds);
-                Marshal.FreeHGlobal(ptrFoo);
+                Marshal.FreeHGlobal(ptrData);
             }
         }
         # region Windows Form Designer generated code

@@ -221,8 +221,8 @@ namespace Tools.ScreenCheck
                 }
 
                 // Write       
-                string WStr = "USBTEST";
-                byte[] writedata = Encoding.ASCII.GetBytes(WStr);
+                string marker = "USBTEST";
+                byte[] writedata = Encoding.ASCII.GetBytes(marker);
 
                 fileStream.Write(writedata, 0, writedata.Length);
                 // Closed before reopening so the written bytes are flushed and the file can be
@@ -239,7 +239,7 @@ namespace Tools.ScreenCheck
 
                 String s = Encoding.ASCII.GetString(filecontents, 0, filecontents.Length);
 
-                _testResult = s == WStr;
+                _testResult = s == marker;
                 this.DialogResult = DialogResult.OK;
             }
             catch

@@ -123,12 +123,12 @@ namespace Tools.ScreenCheck
 
         private void btnPassed_Click(object sender, EventArgs e)
         {
-            Laird.WIFI.SDK.CF10G_STATUS _state = new Laird.WIFI.SDK.CF10G_STATUS();
-            Laird.WIFI.SDK.GetCurrentStatus(ref _state);
+            Laird.WIFI.SDK.CF10G_STATUS status = new Laird.WIFI.SDK.CF10G_STATUS();
+            Laird.WIFI.SDK.GetCurrentStatus(ref status);
             string mac = string.Empty;
             try
             {
-                foreach (byte b in _state.AP_MAC)
+                foreach (byte b in status.AP_MAC)
                 {
                     mac += Convert.ToString(b, 16) + ".";
                 }
