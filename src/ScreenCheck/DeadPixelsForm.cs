@@ -118,7 +118,7 @@ namespace Tools.ScreenCheck
         }
         protected override void OnLoad(EventArgs e)
         {
-            if (MainForm.TestType == 1)//dpc
+            if (MainForm.TestType == SELFTEST.FRIEND)//dpc
             {
                 this.btnPassed.Text = "Next";
             }
@@ -131,9 +131,9 @@ namespace Tools.ScreenCheck
             {
                 index = 0;            //停下
                 btnPassed.Visible = btnFailed.Visible = true;
-                if (MainForm.TestType == 1)//dpc
+                if (MainForm.TestType == SELFTEST.FRIEND)//dpc
                 {
-                    // Test type 1 keeps only the pass button, labelled "Next".
+                    // The FRIEND run keeps only the pass button, labelled "Next".
                     this.btnFailed.Visible = false;
                 }
             }
@@ -170,9 +170,9 @@ namespace Tools.ScreenCheck
             MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DeadPixels, true);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
-            if (MainForm.TestType == 1)//DPC
+            if (MainForm.TestType == SELFTEST.FRIEND)//DPC
             {
-                // In test type 1, passing moves straight on to the drawing test.
+                // In the FRIEND run, passing moves straight on to the drawing test.
                 MainForm.SendNativeMessage("DRAWER_TEST");
             }
         }

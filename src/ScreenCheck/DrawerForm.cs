@@ -147,8 +147,8 @@ namespace Tools.ScreenCheck
 
         protected override void OnLoad(EventArgs e)
         {
-            // Test type 1 offers no fail path. The pass button becomes "Next".
-            if (MainForm.TestType == 1)//量产
+            // The FRIEND run offers no fail path. The pass button becomes "Next".
+            if (MainForm.TestType == SELFTEST.FRIEND)//量产
             {
                 this.btnFailed.Visible = false;
                 this.btnPassed.Text = "Next";
@@ -231,8 +231,8 @@ namespace Tools.ScreenCheck
             MainForm.Entity.WriteTestStatus((int)Context.DpcItemEnum.DPC_Touch_BT, true);
             this.DialogResult = DialogResult.OK;
             MainForm.Entity.Show();
-            // In test type 1, passing also sends CLOSE_TEST after the main form is shown.
-            if (MainForm.TestType == 1) MainForm.SendNativeMessage("CLOSE_TEST");
+            // In the FRIEND run, passing also sends CLOSE_TEST after the main form is shown.
+            if (MainForm.TestType == SELFTEST.FRIEND) MainForm.SendNativeMessage("CLOSE_TEST");
         }
 
         /// <summary>

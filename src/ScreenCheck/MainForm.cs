@@ -34,7 +34,7 @@ namespace Tools.ScreenCheck
         /// on every update.
         /// </summary>
         private byte[] _testStatus = new byte[9];//0表示没测试，1表示测试通过,2表示测试未通过
-        public static int TestType = 0;
+        public static int TestType = SELFTEST.MASTER;
 
         public void WriteTestStatus(int index, bool testPassed)
         {
@@ -99,9 +99,9 @@ namespace Tools.ScreenCheck
 
         protected override void OnLoad(EventArgs e)
         {
-            // TestType 1 shows only the dead pixel and drawer checks and opens the dead pixel
+            // FRIEND shows only the dead pixel and drawer checks and opens the dead pixel
             // check by itself. The one-second sleep runs on the UI thread after load.
-            if (TestType == 1)
+            if (TestType == SELFTEST.FRIEND)
             {
                 btnLight.Visible = btnBle.Visible = btnAudio.Visible = false;
                 BeginInvoke(new Action(() => {
