@@ -119,7 +119,7 @@ namespace Tools.Forms
                     IntPtr oldWndProc = prevWndProc;
                     Unsubclass();
                     return Native.CallWindowProc(oldWndProc, hWnd, msg, wParam, lParam);
-                case (WM)(WM.USER + 2):
+                case WM.USER + 2:
                     OnReLayout(wParam, lParam.ToInt32());
                     return IntPtr.Zero;
                 case (WM)0x10000:
@@ -131,7 +131,7 @@ namespace Tools.Forms
                     Marshal.Copy(cds.lpData, bytes, 0, bytes.Length);
                     string data = Encoding.Default.GetString(bytes, 0, bytes.Length);
                     // A nonzero dwData makes Exit receive true.
-                    bool bSendConfigUpdateEvent = cds.dwData == 0 ? false : true;
+                    bool bSendConfigUpdateEvent = cds.dwData != 0;
                     // The whole payload must equal the text exactly; any other COPYDATA is
                     // swallowed and never forwarded.
                     if (!String.IsNullOrEmpty(data) && "EXIT_ATC_EXE_NOTIFY".Equals(data))

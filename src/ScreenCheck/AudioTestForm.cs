@@ -111,7 +111,7 @@ namespace Tools.ScreenCheck
             progressBar.Minimum = 0;
             progressBar.Maximum = 100;
             // Starts from the device's current wave-out volume.
-            progressBar.Value = (float)Platform.Multimedia.GetWaveOutVolumePercent();
+            progressBar.Value = Platform.Multimedia.GetWaveOutVolumePercent();
             progressBar.CanProgressBarClick = false;
             this.ResumeLayout(false);
         }

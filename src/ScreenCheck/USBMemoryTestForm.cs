@@ -198,9 +198,6 @@ namespace Tools.ScreenCheck
            
             FileStream fileStream = null;
             FileStream aFile = null;
-            // Truncate drops the old contents. The read-back compares the whole file, so leftover
-            // bytes beyond the new ones would make it fail.
-            FileMode fileModeOptions = FileMode.Truncate;
             if (!Directory.Exists(@"\Hard Disk"))
             {
                 this._testResult = false;
@@ -217,7 +214,9 @@ namespace Tools.ScreenCheck
                 else
                 {
                     //文件存在，则清除内容  
-                    fileStream = new FileStream(filePath, fileModeOptions);
+                    // Truncate drops the old contents. The read-back compares the whole file, so
+                    // leftover bytes beyond the new ones would make it fail.
+                    fileStream = new FileStream(filePath, FileMode.Truncate);
                 }
 
                 // Write       
