@@ -11,7 +11,7 @@ namespace Tools.ScreenCheck
     public class WiFiTestForm : ucForm
     {
         private DPC.Windows.Forms.ucLabel lblMacInfo;
-        private DPC.Windows.Forms.ucButton btnSucceed;
+        private DPC.Windows.Forms.ucButton btnClose;
 
         /// <summary>
         /// 必需的设计器变量。
@@ -39,7 +39,7 @@ namespace Tools.ScreenCheck
         private void InitializeComponent()
         {
             this.lblMacInfo = new DPC.Windows.Forms.ucLabel();
-            this.btnSucceed = new DPC.Windows.Forms.ucButton();
+            this.btnClose = new DPC.Windows.Forms.ucButton();
             this.SuspendLayout();
             // 
             // lblMacInfo
@@ -52,26 +52,26 @@ namespace Tools.ScreenCheck
             this.lblMacInfo.Text = "MacInfo";
             this.lblMacInfo.TextImageRelationStyle = DPC.Windows.Forms.TextImageRelationStyle.CENTER;
             // 
-            // btnSucceed
+            // btnClose
             // 
-            this.btnSucceed.CancelSelectedColor = false;
-            this.btnSucceed.IsDefaultColorKey = true;
-            this.btnSucceed.Location = new System.Drawing.Point(226, 392);
-            this.btnSucceed.Name = "btnSucceed";
-            this.btnSucceed.Size = new System.Drawing.Size(103, 71);
-            this.btnSucceed.TabIndex = 3;
-            this.btnSucceed.Text = "Close";
-            this.btnSucceed.TextHeight = 50;
-            this.btnSucceed.TextMarin = 0;
-            this.btnSucceed.TransParent = false;
-            this.btnSucceed.Tapped += new System.EventHandler(this.btnPassed_Click);
+            this.btnClose.CancelSelectedColor = false;
+            this.btnClose.IsDefaultColorKey = true;
+            this.btnClose.Location = new System.Drawing.Point(226, 392);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new System.Drawing.Size(103, 71);
+            this.btnClose.TabIndex = 3;
+            this.btnClose.Text = "Close";
+            this.btnClose.TextHeight = 50;
+            this.btnClose.TextMarin = 0;
+            this.btnClose.TransParent = false;
+            this.btnClose.Tapped += new System.EventHandler(this.btnClose_Click);
             // 
             // WiFiTestForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(480, 800);
-            this.Controls.Add(this.btnSucceed);
+            this.Controls.Add(this.btnClose);
             this.Controls.Add(this.lblMacInfo);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "WiFiTestForm";
@@ -109,19 +109,19 @@ namespace Tools.ScreenCheck
                 _testResult = false;//dpc模式下则直接判定为异常
                 this.DialogResult = DialogResult.OK;
             }
-            this.btnSucceed.Font = this.lblMacInfo.Font = new System.Drawing.Font("Arial", 18f, System.Drawing.FontStyle.Bold);
+            this.btnClose.Font = this.lblMacInfo.Font = new System.Drawing.Font("Arial", 18f, System.Drawing.FontStyle.Bold);
             ResumeLayout(false);
             new Thread(new ThreadStart(() =>
             {
                 Thread.Sleep(1000);
                 XmasCE.OS.UIHelper.UIThreadSafe(this, () =>
                 {
-                    this.btnPassed_Click(this, new EventArgs());
+                    this.btnClose_Click(this, new EventArgs());
                 });
             })).Start();
         }
 
-        private void btnPassed_Click(object sender, EventArgs e)
+        private void btnClose_Click(object sender, EventArgs e)
         {
             Laird.WIFI.SDK.CF10G_STATUS status = new Laird.WIFI.SDK.CF10G_STATUS();
             Laird.WIFI.SDK.GetCurrentStatus(ref status);
