@@ -45,10 +45,7 @@ namespace XmasCE.OS.Net
         {
             if (Interfaces.FirstUp(true) == null)
                 throw new InvalidOperationException("No network interface is up with an IPv4 address.");
-            AdapterName = adapterName;
         }
-
-        public string AdapterName { get; private set; }
 
         public bool DhcpEnabled { get; private set; }
 

@@ -126,7 +126,8 @@ namespace Tools.ScreenCheck
         }
         private void DeadPixelsForm_Click(object sender, EventArgs e)
         {
-            // A tap while Blue (index 4) is showing goes back to White (index 0) and shows the buttons.
+            // A tap while Blue (index 4) is showing goes back to White (index 0) and shows the
+            // buttons.
             if (++index > colors.Length - 1)//颜色下标
             {
                 index = 0;            //停下

@@ -99,7 +99,7 @@ namespace Tools.ScreenCheck
 
         protected override void OnLoad(EventArgs e)
         {
-            // FRIEND shows only the dead pixel and drawer checks and opens the dead pixel
+            // The FRIEND run shows only the dead pixel and drawer checks and opens the dead pixel
             // check by itself. The one-second sleep runs on the UI thread after load.
             if (TestType == SELFTEST.FRIEND)
             {
